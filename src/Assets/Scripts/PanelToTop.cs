@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class PanelToTop : MonoBehaviour
+{
+    void OnEnable()
+    {
+        transform.SetAsLastSibling();
+    }
+}

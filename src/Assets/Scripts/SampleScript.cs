@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class SampleScript : MonoBehaviour {
+
+	void Awake () {
+        DontDestroyOnLoad(this);
+	}
+}
