@@ -99,7 +99,7 @@ public class Canvaser : MonoBehaviour {
     public void BuyCredits()
     {
         RequestManager.Instance.ToWeb = true;
-        Process.Start(String.Format("http://driving-test.example/site/start?email={0}&name={1}", Uri.EscapeDataString(PlayerPrefs.GetString("Email")), Uri.EscapeDataString(PlayerPrefs.GetString("Name"))));
+        Application.OpenURL(String.Format("http://driving-test.example/site/start?email={0}&name={1}", Uri.EscapeDataString(PlayerPrefs.GetString("Email")), Uri.EscapeDataString(PlayerPrefs.GetString("Name"))));
     }
 
     void OnApplicationQuit()
