@@ -14,6 +14,8 @@ public static partial class Scenes
     {
         Engine.Register("Warning", () => Warning(serverUrl));
         Engine.Register("Start", Start);
+        Engine.Register("Sound", Sound);
+        Engine.Register("Objects", Objects);
     }
 
     static GameObject Go(string name, GameObject parent = null, bool active = true)

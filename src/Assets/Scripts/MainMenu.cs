@@ -49,6 +49,7 @@ public class MainMenu : MonoBehaviour
             if (!TestButtons[i].interactable && PlayerPrefs.GetInt(TestNameByIndex(i) + "Result") == 0 && PlayerPrefs.GetFloat("PowerOnQuit") < 0.01f)
             {
                 unfinishedTestIndex = i;
+                UnfinishedPanel.SetActive(true);
             }
 
         }
