@@ -16,6 +16,8 @@ public static partial class Scenes
         Engine.Register("Start", Start);
         Engine.Register("Sound", Sound);
         Engine.Register("Objects", Objects);
+        Engine.Register("Cars", Cars);
+        Engine.Register("Point", Point);
     }
 
     static GameObject Go(string name, GameObject parent = null, bool active = true)

@@ -26,11 +26,13 @@ public static partial class Scenes
         tutorial.StartPanel = Go("StartPanel", root);
 
         CountdownPanel countdown = Add<CountdownPanel>("CountdownPanel", root, false);
+        countdown.gameObject.AddComponent<PanelToTop>();
         countdown.Counter = Label("Counter", countdown.gameObject);
 
         ResultPanel result = Add<ResultPanel>("ResultPanel", root, false);
         canvas.Result = result;
         GameObject r = result.gameObject;
+        r.AddComponent<PanelToTop>();
         result.ResultText = Label("Result", r, "Résultat");
         result.NextTryButton = result.StartBtn = Btn("NextTry", r, countdown.Show, false).gameObject;
         result.FinishButton = result.ContinueBtn = Btn("Finish", r, canvas.OpenMenu).gameObject;
@@ -127,5 +129,113 @@ public static partial class Scenes
             startPanel.SetActive(false);
             countdown.Show();
         });
+    }
+
+    static void Cars()
+    {
+        TestController cars = Add<TestController>("TestController");
+        var (canvas, startPanel, countdown) = TestScene("Voiture", new[] {
+            "Deux routes bougent : gardez chaque voiture sur sa route.",
+            "LeftSlider (ou Horizontal) dirige la voiture de gauche, RightSlider (ou Vertical) celle de droite." }, true,
+            "Precision", "Reaction");
+        GameObject root = canvas.gameObject;
+        cars.TestTime = 60;
+        cars.Step = 0.5f;
+        cars.CarOffset = new Vector3(0, 0.2f, -2);
+        cars.RealTime = Label("Time", root, "0");
+        MoveTiles scenery = Add<MoveTiles>("MoveTiles");
+        scenery.TilesSpeed = 5;
+        for (int i = 0; i < 2; i++)
+        {
+            Transform tile = Go("SceneryTile" + (i + 1), scenery.gameObject).transform;
+            tile.localPosition = new Vector3(0, 0, 10 - 10 * i);
+            scenery.Tiles.Add(tile);
+        }
+        foreach (string side in new[] { "Left", "Right" })
+        {
+            Road road = Add<Road>(side + "Road");
+            road.isRight = side == "Right";
+            road.Borders = road.isRight ? new Vector2(2, 6) : new Vector2(-6, -2);
+            road.RoadSpeed = 1.5f;
+            road.TilesSpeed = 4;
+            road.TileSize = 2;
+            road.OnRoad = true;
+            road.Missed = Label(side + "Missed", root, "0.00s");
+            road.Good = Label(side + "Good", root, "0.00s");
+            for (int i = 0; i < 4; i++)
+            {
+                Transform tile = Go(side + "Tile" + (i + 1), road.gameObject).transform;
+                tile.localPosition = new Vector3(0, 0, 2 - 2 * i);
+                road.Tiles.Add(tile);
+            }
+            Car car = Add<Car>(side + "Car");
+            car.CarsRoad = road;
+            road.ConnectedCar = car;
+            Add<ObjectRotation>(side + "Wheels", car.gameObject).X = 360;
+            cars.Roads.Add(road);
+            (road.isRight ? canvas.RightSlider : canvas.LeftSlider).onValueChanged.AddListener(car.MoveCar);
+        }
+        Btn("Start", startPanel, () =>
+        {
+            cars.Reset();
+            scenery.Restart();
+            startPanel.SetActive(false);
+            countdown.Show();
+        });
+    }
+
+    static void Point()
+    {
+        PointTestController lahy = Add<PointTestController>("PointTestController");
+        PointPath path = lahy.pointPath = Add<PointPath>("PointPath");
+        var (canvas, startPanel, countdown) = TestScene("Lahy", new[] {
+            "Menez le point le long du chemin, par les points de contrôle dans l'ordre, jusqu'à l'arrivée.",
+            "LeftSlider (ou Horizontal) le déplace en largeur, RightSlider (ou Vertical) en hauteur." }, true,
+            "Vitesse", "Precision", "Reaction");
+        GameObject root = canvas.gameObject;
+        lahy.MainCamera = Add<Camera>("Main Camera");
+        lahy.PassedImg = new Sprite { name = "Passed" };
+        lahy.NotPassedImg = new Sprite { name = "NotPassed" };
+        lahy.AnswerColor = Add<Image>("AnswerColor", root, false);
+        path.Training = 30;
+        path.OnPath = true;
+        path.StartPanel = startPanel;
+        path.TestPath = Add<Path>("TestPath").gameObject;
+        path.TutorialPath = Add<Path>("TutorialPath", null, false).gameObject;
+        path.Finish = Add<Finish>("Finish").gameObject;
+        Finish tutorialFinish = Add<Finish>("TutorialFinish", null, false);
+        tutorialFinish.IsTutorial = true;
+        path.TutorialFinish = tutorialFinish.gameObject;
+        foreach (bool tutorial in new[] { false, true })
+            for (int i = 1; i <= (tutorial ? 3 : 4); i++)
+            {
+                ControlPoint point = Add<ControlPoint>((tutorial ? "TutorialCP" : "CP") + i, tutorial ? path.TutorialPath : path.TestPath);
+                point.IsTutorial = tutorial;
+                point.Img = point.gameObject.AddComponent<SpriteRenderer>();
+                (tutorial ? lahy.TutorialControlPoints : lahy.ControlPoints).Add(point);
+            }
+        Point dot = lahy.point = Add<Point>("Point");
+        dot.Trail = dot.gameObject.AddComponent<TrailRenderer>();
+        dot.X = canvas.LeftSlider;
+        dot.Y = canvas.RightSlider;
+        dot.BordersX = new Vector2(-8, 8);
+        dot.BordersY = new Vector2(-4, 4);
+        dot.TestStartPosition = new Vector3(-7, -3, 0);
+        dot.TutorialStartPosition = new Vector3(-7, 3, 0);
+        dot.Step = 0.3f;
+        canvas.LeftSlider.onValueChanged.AddListener(dot.ChangePosX);
+        canvas.RightSlider.onValueChanged.AddListener(dot.ChangePosY);
+        path.StartTrainingButton = Btn("StartTraining", startPanel, () =>
+        {
+            path.StartTraining();
+            lahy.TutorialReset();
+            startPanel.SetActive(false);
+            countdown.Show();
+        }).gameObject;
+        path.StartTestButton = Btn("StartTest", startPanel, () =>
+        {
+            startPanel.SetActive(false);
+            countdown.Show();
+        }, false).gameObject;
     }
 }
