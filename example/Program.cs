@@ -30,6 +30,23 @@ public static class Host
             Console.WriteLine("No active object " + words[1]);
             return true;
         }
+        try
+        {
+            if (!Command(command, words, target, line)) return false;
+        }
+        catch (Exception e)
+        {
+            Debug.LogError(e);
+        }
+        Engine.Frame();
+        if (!Engine.QuitRequested) return true;
+        Engine.Broadcast("OnApplicationQuit");
+        return false;
+    }
+
+    /// <summary>The command's own effect, before the frame; false for quit.</summary>
+    static bool Command(string command, string[] words, GameObject target, string line)
+    {
         switch (command)
         {
             case "click":
@@ -74,12 +91,9 @@ public static class Host
                 return false;
             default:
                 Console.WriteLine("Commands: click, type, slide, key, hold, wait, enter, exit, pause, resume, show, quit");
-                return true;
+                break;
         }
-        Engine.Frame();
-        if (!Engine.QuitRequested) return true;
-        Engine.Broadcast("OnApplicationQuit");
-        return false;
+        return true;
     }
 
     static float Number(string text) => float.Parse(text, CultureInfo.InvariantCulture);

@@ -14,7 +14,6 @@ namespace UnityEngine
         public string name { get; set; }
         internal bool destroyed;
         public static implicit operator bool(Object o) => o is not null && !o.destroyed;
-        public override string ToString() => name;
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -29,6 +28,13 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool kept;
         public GameObject gameObject => this;
+
+        internal void Destroy()
+        {
+            destroyed = true;
+            foreach (Component c in components) c.destroyed = true;
+        }
+
         public bool activeSelf { get; private set; } = true;
         public bool activeInHierarchy => activeSelf && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
@@ -89,13 +95,11 @@ namespace UnityEngine
         GameObject owner;
         public GameObject gameObject { get => owner; internal set { owner = value; name = value.name; } }
         public Transform transform => gameObject.transform;
-        public T GetComponent<T>() where T : class => gameObject.GetComponent<T>();
     }
 
     public class Behaviour : Component
     {
-        public bool enabled = true;
-        public bool isActiveAndEnabled => enabled && gameObject.activeInHierarchy;
+        public bool isActiveAndEnabled => gameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -106,7 +110,8 @@ namespace UnityEngine
         {
             MethodInfo m = GetType().GetMethod(method, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
             if (m == null) return null;
-            return m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { arg });
+            try { return m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { arg }); }
+            catch (TargetInvocationException e) { Debug.LogError(e.InnerException); return null; }
         }
 
         internal void Wake()
@@ -139,8 +144,6 @@ namespace UnityEngine
             foreach (Coroutine c in Engine.coroutines)
                 if (c.routine == routine) c.stopped = true;
         }
-
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class YieldInstruction { }
@@ -168,11 +171,9 @@ namespace UnityEngine
 
         internal void Step()
         {
-            if (stopped || !owner || !owner.isActiveAndEnabled || !routine.MoveNext())
-            {
-                stopped = true;
-                return;
-            }
+            try { stopped = stopped || !owner || !owner.isActiveAndEnabled || !routine.MoveNext(); }
+            catch (Exception e) { Debug.LogError(e); stopped = true; }
+            if (stopped) return;
             object wait = routine.Current;
             endOfFrame = wait is WaitForEndOfFrame;
             resumeAt = wait is WaitForSeconds w ? Time.time + w.seconds : 0;
@@ -221,7 +222,7 @@ namespace UnityEngine
         /// start again empty, as a new process has them.</summary>
         public static void Launch()
         {
-            foreach (GameObject go in objects) go.destroyed = true;
+            foreach (GameObject go in objects) go.Destroy();
             objects.Clear(); behaviours.Clear(); coroutines.Clear();
             Time.time = 0; frame = 0; QuitRequested = false;
             Input.Release();
@@ -240,7 +241,7 @@ namespace UnityEngine
         static void Load(int index)
         {
             pending = -1;
-            foreach (GameObject go in objects.Where(o => !Root(o).kept)) go.destroyed = true;
+            foreach (GameObject go in objects.Where(o => !Root(o).kept)) go.Destroy();
             objects.RemoveAll(o => o.destroyed);
             behaviours.RemoveAll(b => !b);
             active = new Scene { name = scenes[index].name, buildIndex = index };

@@ -88,7 +88,7 @@ namespace UnityEngine.EventSystems
 {
     public class EventSystem
     {
-        public static EventSystem current { get; set; }
+        public static EventSystem current { get; }
     }
 
     public class BaseEventData

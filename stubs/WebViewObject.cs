@@ -8,7 +8,6 @@ using UnityEngine;
 public class WebViewObject : MonoBehaviour
 {
     Action<string> onError, onLoaded;
-    public bool Visible { get; private set; }
 
     public void Init(Action<string> cb = null, bool transparent = false, string ua = "", Action<string> err = null,
         Action<string> ld = null, bool enableWKWebView = false)
@@ -19,7 +18,7 @@ public class WebViewObject : MonoBehaviour
 
     public void SetMargins(int left, int top, int right, int bottom) { }
 
-    public void SetVisibility(bool v) => Visible = v;
+    public void SetVisibility(bool v) { }
 
     public void LoadURL(string url)
     {
