@@ -206,7 +206,7 @@ namespace UnityEngine
     /// <summary>The host's side of the stand-in: scenes in build order, launching and the frames.</summary>
     public static class Engine
     {
-        public const float FrameTime = 0.02f;
+        internal const float FrameTime = 0.02f;
         internal static readonly List<(string name, Action build)> scenes = new List<(string, Action)>();
         internal static List<GameObject> objects = new List<GameObject>();
         internal static List<MonoBehaviour> behaviours = new List<MonoBehaviour>();

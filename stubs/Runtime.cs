@@ -154,10 +154,10 @@ namespace UnityEngine
         public static void SetInt(string key, int value) => Set(Prefs.Ints, key, value);
         public static void SetFloat(string key, float value) => Set(Prefs.Floats, key, value);
         public static void SetString(string key, string value) => Set(Prefs.Strings, key, value);
-        public static void DeleteKey(string key) { Prefs.Ints.Remove(key); Prefs.Floats.Remove(key); Prefs.Strings.Remove(key); }
+        static void DeleteKey(string key) { Prefs.Ints.Remove(key); Prefs.Floats.Remove(key); Prefs.Strings.Remove(key); }
         public static void DeleteAll() { store = new Store(); Save(); }
 
-        public static void Save()
+        static void Save()
         {
             Directory.CreateDirectory(Application.persistentDataPath);
             System.IO.File.WriteAllText(File, JsonSerializer.Serialize(Prefs));
@@ -179,7 +179,7 @@ namespace UnityEngine
         {
             if (value == 0) held.Remove(axisName); else held[axisName] = value;
         }
-        public static void Release() { down.Clear(); held.Clear(); }
+        internal static void Release() { down.Clear(); held.Clear(); }
         internal static void EndFrame()
         {
             foreach (string b in down) held.Remove(b);
