@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -6,8 +7,12 @@ public class BuildTests : AppTest
     [Fact]
     public void MarksComeFromMarksXmlThenFromPlayerPrefsOfTheNextLaunch()
     {
-        ToStart();
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
+        try { ToStart(); }
+        finally { CultureInfo.CurrentCulture = culture; }
         Assert.Equal(new[] { 120f, 90, 70, 50, 30 }, CalibrationMarks.Instance.GetMarks("Lahy", "Vitesse"));
+        Assert.Equal(1.2f, CalibrationMarks.Instance.GetMarks("Chronoscope", "Vitesse")[1]);
         CalibrationMarks.Instance.SetMark("Lahy", "Vitesse", 0, 100);
         Engine.Launch();
         ToStart();

@@ -15,7 +15,7 @@ public class CarsAndPointTests : AppTest
     public void TheVoitureCountsTheCarsOffTheirRoadsAndTheirReturns()
     {
         OpenTest("Voiture");
-        Do("click Start", "wait 3.1");
+        Do("exit LeftRoad", "enter LeftRoad", "click Start", "wait 3.1");
         Road left = Get<Road>("LeftRoad");
         float start = left.transform.position.x;
         Do("slide LeftSlider 0.9", "hold Vertical -1 0.5", "exit LeftRoad", "wait 1", "enter LeftRoad");

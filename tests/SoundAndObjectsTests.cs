@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -15,12 +16,18 @@ public class SoundAndObjectsTests : AppTest
         Do("click " + button);
     }
 
-    static void PlayChronoscopeTry()
+    /// <summary>Answers each action right; returns the actions shown, 0 for a honk and 1 for a dot.</summary>
+    static List<int> PlayChronoscopeTry()
     {
         SoundTestController sound = SoundTestController.Instance;
+        List<int> shown = new List<int>();
         Do("wait 3");
         while (sound.Started)
+        {
+            if (sound.ActionShown) shown.Add(sound.RightAnswer ? 0 : 1);
             Do(!sound.ActionShown ? "wait 0.1" : sound.RightAnswer ? "key SoundAnswer" : "key PointAnswer");
+        }
+        return shown;
     }
 
     [Fact]
@@ -67,8 +74,9 @@ public class SoundAndObjectsTests : AppTest
         PlayChronoscopeTry();
         Assert.True(Shown("NextTry"));
         Do("click NextTry");
-        PlayChronoscopeTry();
+        List<int> secondTry = PlayChronoscopeTry();
         SoundTestController sound = SoundTestController.Instance;
+        Assert.Equal(sound.Series.Select(a => a.action), secondTry);
         Assert.Equal(20, sound.Delays.Count);
         Assert.Equal(0, sound.WrongAnswers);
         Do("wait 2");

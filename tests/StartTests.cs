@@ -119,6 +119,11 @@ public class StartTests : AppTest
         Assert.True(Shown("NoConclusion"));
         Do("click CloseResults");
         Assert.False(Shown("TestsResults"));
+        PlayerPrefs.SetInt("VoitureResult", 4);
+        PlayerPrefs.SetInt("LahyResult", 4);
+        Do("click Results");
+        Assert.True(Shown("NoConclusion"));
+        Assert.Equal(0, PlayerPrefs.GetInt("ResultShown"));
     }
 
     [Theory]

@@ -129,6 +129,7 @@ public class TestsResults : MonoBehaviour
         {
             case -1:
                 text.text = "NON FINI";
+                ShowConclusion = false;
                 break;
             case 1:
                 text.text = "FAIBLE";

@@ -60,7 +60,7 @@ public class CalibrationMarks : MonoBehaviour {
                 List<float> results = new List<float>();
                 foreach(string result in node.InnerText.Split(';'))
                 {
-                    results.Add(float.Parse(result));
+                    results.Add(float.Parse(result, CultureInfo.InvariantCulture));
                 }
                 testResult.Add(node.Name, results);
             }

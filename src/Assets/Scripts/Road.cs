@@ -46,6 +46,8 @@ public class Road : MonoBehaviour
         GoodSeconds = 0;
         Missed.text = "0.00s";
         Good.text = "0.00s";
+        TimesToReturn.Clear();
+        TempOffRoad = 0;
         ConnectedCar.Reset();
     }
 

@@ -118,6 +118,8 @@ public class TestController : MonoBehaviour {
             Roads[i].Reset();
         }
         Canvaser.Instance.ResetSliders();
+        Reaction = 0;
+        OffRoadCount = 0;
         Moving = true;
     }
     public void SetReaction()

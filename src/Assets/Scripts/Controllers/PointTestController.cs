@@ -65,7 +65,7 @@ public class PointTestController : MonoBehaviour {
         point.TutorialReset();
         for (int i = 0; i < TutorialControlPoints.Count; i++)
         {
-            TutorialControlPoints[i].index = i;
+            TutorialControlPoints[i].Reset();
         }
     }
 

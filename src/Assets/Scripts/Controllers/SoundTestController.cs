@@ -282,8 +282,9 @@ public class SoundTestController : MonoBehaviour {
                 }
                 if (isSecondTry)
                 {
-                    ShowNextAction();
                     currentActionIndex++;
+                    if (currentActionIndex < Series.Count)
+                        ShowNextAction();
                 }
                 else
                 {
