@@ -314,7 +314,7 @@ public class SoundTestController : MonoBehaviour {
         {
             current = Delays[i];
 
-            sum += (float)Mathf.Pow((current - average), 2);
+            sum += Mathf.Pow((current - average), 2);
         }
 
         sum = Mathf.Sqrt(sum / Delays.Count);
