@@ -110,7 +110,7 @@ public class ResultPanel : MonoBehaviour
         if (value >= borders[0])
         {
             ScoreSum++;
-            return _fillAmount = 0f;
+            return 0f;
         }
         else
         {
