@@ -21,28 +21,28 @@ public class Task : MonoBehaviour
     /// <returns>Number of correct answers</returns>
     public int Check(bool trafficLight, bool car, bool roadSign, bool pedestrian, bool bicycleRider)
     {
-        int boolToReturn = 0;
+        int correctAnswers = 0;
         if(trafficLight == TrafficLight)
         {
-            boolToReturn++;
+            correctAnswers++;
         }
         if (car == Car)
         {
-            boolToReturn++;
+            correctAnswers++;
         }
         if (roadSign == RoadSign)
         {
-            boolToReturn++;
+            correctAnswers++;
         }
         if (pedestrian == Pedestian)
         {
-            boolToReturn++;
+            correctAnswers++;
         }
         if(bicycleRider == BicycleRider)
         {
-            boolToReturn++;
+            correctAnswers++;
         }
 
-        return boolToReturn;
+        return correctAnswers;
     }
 }
