@@ -28,14 +28,14 @@ public class Login : MonoBehaviour {
     {
         if (HasInputInfo())
         {
-            string _isUserExists = RequestManager.Instance.PostRequestCheck(Email.text);
-            if (_isUserExists == "null")
+            string credits = RequestManager.Instance.PostRequestCheck(Email.text);
+            if (credits == "null")
             {
                 GoToWebPanel.SetActive(true);
                 return;
             }
             
-            PlayerPrefs.SetInt("Credits", int.Parse(_isUserExists.Trim(new char[] { '"' })));
+            PlayerPrefs.SetInt("Credits", int.Parse(credits.Trim(new char[] { '"' })));
             PlayerPrefs.SetString("Email", Email.text);
             PlayerPrefs.SetString("Name", Name.text);
 

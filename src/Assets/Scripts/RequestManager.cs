@@ -35,11 +35,11 @@ public partial class RequestManager : MonoBehaviour
 
     public int GetCredits(string email)
     {
-        string _isUserExist = PostRequestCheck(email);
-        _isUserExist = _isUserExist.Trim(new char[] { '"' });
-        if (_isUserExist == "null")
-            _isUserExist = "0";
-        return int.Parse(_isUserExist);
+        string credits = PostRequestCheck(email);
+        credits = credits.Trim(new char[] { '"' });
+        if (credits == "null")
+            credits = "0";
+        return int.Parse(credits);
     }
     private void OnApplicationPause(bool pause)
     {
